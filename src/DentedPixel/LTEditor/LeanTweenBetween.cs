@@ -1,0 +1,8 @@
+namespace DentedPixel.LTEditor
+{
+    public enum LeanTweenBetween
+    {
+        FromTo,
+        To
+    }
+}

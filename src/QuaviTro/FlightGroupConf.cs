@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace QuaviTro
+{
+    [CreateAssetMenu]
+    public class FlightGroupConf : ScriptableObject
+    {
+        public FGWaveConf[] WaveConfs;
+    }
+}
