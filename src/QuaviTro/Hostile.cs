@@ -118,7 +118,7 @@ namespace QuaviTro
             }
             for(int i = 0; i < TrailPositions.Length; i++)
             {
-                Trails[i] = GOPool.Spawn<OffsetTrail>(Conf.TrailPrefab, TrailPositions[i].localPosition, TrailPositions[i].localRotation, transform, worldPositionStays:false);
+                Trails[i] = GOPool.Spawn<OffsetTrail>(Conf.TrailPrefab, TrailPositions[i].localPosition, TrailPositions[i].localRotation, transform, worldPosStays:false);
                 Trails[i].Begin();
             }
         }
@@ -275,7 +275,7 @@ namespace QuaviTro
             {
                 if (DamageFx == null)
                 {
-                    DamageFx = GOPool.Spawn(Conf.pf_damage_fx, Vector3.zero, Quaternion.identity, transform, worldPositionStays:false);
+                    DamageFx = GOPool.Spawn(Conf.pf_damage_fx, Vector3.zero, Quaternion.identity, transform, worldPosStays:false);
                     DamageFx.Begin();
                     // Damage shown is the fraction of health lost, 0 to 1: 0.25 left of 1 gives
                     // 0.75.

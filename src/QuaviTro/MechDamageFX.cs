@@ -66,7 +66,7 @@ namespace QuaviTro {
 			FirePS.Clear();
 			SmokePS.Stop (false, ParticleSystemStopBehavior.StopEmitting);
 			SmokePS.Clear();
-			GOPool.Despawn (gameObject, forceImmediate:true);
+			GOPool.Despawn (gameObject);
 		}
 
 		public void SetDamage(float normalizedDamage)

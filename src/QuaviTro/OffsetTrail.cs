@@ -67,7 +67,7 @@ namespace QuaviTro
 
         public void FinishImmediatly()
         {
-            GOPool.Despawn(gameObject, immediate:true);
+            GOPool.Despawn(gameObject);
         }
 
         void Awake()

@@ -45,5 +45,11 @@ namespace QuaviTro
         {
             ScreenCapo.OpenScreen(AchievementsScreen);
         }
+        
+        
+        private void Update()
+        {
+            ScreenCapo.Tick();
+        }
     }
 }

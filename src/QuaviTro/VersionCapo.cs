@@ -11,6 +11,7 @@ namespace QuaviTro
         private string _VersionDesc;
         [SerializeField]
         private string Target;
+        [SerializeField] private string LatestUrl = "https://itch.io/api/1/x/wharf/latest";
         private bool Initialized;
         private HttpClient HttpClient;
 
@@ -56,7 +57,7 @@ namespace QuaviTro
 #elif UNITY_STANDALONE_LINUX
             itchChannel = "linux";
 #endif
-            var requestUrl = string.Format("https://itch.io/api/1/x/wharf/latest?target=quavitro/{0}&channel_name={1}", Target, itchChannel);
+            var requestUrl = string.Format("{2}?target=quavitro/{0}&channel_name={1}", Target, itchChannel, LatestUrl);
             HttpClient.Get(requestUrl, (request) =>
             {
                 if (request.isNetworkError || request.isHttpError)
