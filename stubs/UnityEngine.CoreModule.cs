@@ -1382,14 +1382,16 @@ namespace StandIn
             }
         }
 
+        /// <summary>
+        /// Unloads everything as Unity does when play stops: OnDisable and OnDestroy, then nothing is left.
+        /// </summary>
         internal static void Reset()
         {
-            foreach (var go in AllObjects)
+            foreach (var go in AllObjects.ToArray())
             {
-                go.m_Destroyed = true;
-                foreach (var c in go.m_Components)
+                if (go.transform.m_Parent == null)
                 {
-                    c.m_Destroyed = true;
+                    DestroyNow(go);
                 }
             }
             AllObjects.Clear();
