@@ -21,11 +21,13 @@ namespace QuaviTro
 
         int CurrentSongIdx;
         bool Playing;
+        bool SongDue;
         float StartSongTs;
 
         public void Play(float fadeInDuration)
         {
             Playing = true;
+            SongDue = false;
             if (IsSongPlaying)
                 Songs[CurrentSongIdx].Stop(Mathf.Min(fadeInDuration, 0.02f));
 
@@ -43,11 +45,13 @@ namespace QuaviTro
         {
             if (Playing && !IsSongPlaying)
             {
-                // A song that stopped at or past its duration counts as finished; any earlier stop
-                // just waits for StartSongTs.
-                if (Songs[CurrentSongIdx].Playhead >= Songs[CurrentSongIdx].Duration)
+                // A song that stopped at or past its duration counts as finished; any earlier stop,
+                // or a song due after the delay (its playhead may still be at the end of an
+                // earlier pass), just waits for StartSongTs.
+                if (!SongDue && Songs[CurrentSongIdx].Playhead >= Songs[CurrentSongIdx].Duration)
                 {
                     CurrentSongIdx++;
+                    SongDue = true;
                     if (CurrentSongIdx >= Songs.Length)
                     {
                         // The index wraps to 0 even without Loop, so a later Play begins again
@@ -62,7 +66,10 @@ namespace QuaviTro
                         StartSongTs = Time.time + DelayBetweenSongs;
                 }
                 else if (Time.time >= StartSongTs)
+                {
+                    SongDue = false;
                     Songs[CurrentSongIdx].Play(FadeTime);
+                }
             }
         }
     }
