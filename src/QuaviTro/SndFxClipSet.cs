@@ -10,7 +10,7 @@ namespace QuaviTro
     {
         [SerializeField] AudioClip[] Clips;
 
-        int LastClipIdx = 0;
+        int LastClipIdx = -1;
 
         void Awake()
         {
