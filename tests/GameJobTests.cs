@@ -58,16 +58,16 @@ public class GameJobTests : WorldTest
         return times;
     }
 
-    static void Kill(IEnumerable<Hostile> hostiles, Team team = Team.Player, Damage_Kind kind = Damage_Kind.Projectile)
+    static void Kill(IEnumerable<Hostile> hostiles, Team team = Team.Player)
     {
         foreach (var h in hostiles.ToArray())
         {
-            h.Inflict(99f, team, kind);
+            h.Inflict(99f, team, Damage_Kind.Projectile);
         }
     }
 
     [Fact]
-    public void TitleIgnoresItsFirstTickThenStartsQuitsAndOpensOptions()
+    public void TitleIgnoresItsFirstTickThenQuitsOnEscapeAndOpensOptions()
     {
         Host.PressKey(KeyCode.Escape);
         Scene(play: false);
@@ -200,9 +200,11 @@ public class GameJobTests : WorldTest
         Assert.Equal("Pause", Up());
         var h = Live()[0];
         var at = h.transform.position;
+        var up = h.transform.up;
         var t = Time.time;
         Host.Frames(30);
         Assert.Equal(at, h.transform.position);
+        Assert.Equal(up, h.transform.up);
         Assert.Equal(t, Time.time);
 
         Program.Run("click Resume");
