@@ -332,6 +332,8 @@ namespace UnityEngine
         /// <summary>The copy made by the first read of <see cref="material"/>.</summary>
         private Material m_Instance;
 
+        /// <summary>Runtime only: not serialized, so a clone starts with its own empty block.</summary>
+        [NonSerialized]
         private readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
 
         public Material sharedMaterial
