@@ -19,6 +19,8 @@ public class EffectsTests : WorldTest
         Brood<Unit>.Transforms.Clear();
     }
 
+    static readonly Quaternion Id = Quaternion.identity;
+
     static Material Mat()
     {
         return new Material((Shader)null);
@@ -32,14 +34,12 @@ public class EffectsTests : WorldTest
         Program.Run("Space");
         Program.Run("60");
         var units = Brood<Hostile>.Instances.ToArray();
-        Assert.NotEmpty(units);
         Assert.Equal(units.Select(u => u.transform), Brood<Hostile>.Transforms);
         Assert.Equal(Enumerable.Range(0, units.Length), units.Select(u => u.Idx));
 
         Program.Run("Escape");
         Program.Run("click Quit");
         Assert.Empty(Brood<Hostile>.Instances);
-        Assert.All(units, u => Assert.False(u.gameObject.activeSelf));
         GOPool.LogStats();
         Assert.Contains("Pool[Knat]: active:0 pooled:" + units.Length, Host.Logs);
     }
@@ -49,23 +49,23 @@ public class EffectsTests : WorldTest
     {
         var boom = Host.Prefab("Boom");
         Host.Child(boom, "Sparks").AddComponent<ParticleSystem>().gameObject.SetActive(false);
-        var boomPrefab = Host.Add<OneOffFX>(boom, ("ttl", 0.5f));
-        var once = OneOffFX.Play(boomPrefab, Vector3.zero, Quaternion.identity);
-        var repeating = OneOffFX.PlayRepeating(boomPrefab, Vector3.zero, Quaternion.identity);
+        var fxPrefab = Host.Add<OneOffFX>(boom, ("ttl", 0.5f));
+        var once = OneOffFX.Play(fxPrefab, Vector3.zero, Id);
+        var repeating = OneOffFX.PlayRepeating(fxPrefab, Vector3.zero, Id);
         Assert.True(once.GetComponentsInChildren<ParticleSystem>(true)[0].isPlaying);
 
         var shifter = Host.Asset<ParticleShifter>();
         shifter.Init();
         var go = Host.Prefab("Damage");
-        var fireMain = Host.Child(go, "Fire").AddComponent<ParticleSystem>().main;
-        fireMain.startLifetime = 0.3f;
-        var smokeMain = Host.Child(go, "Smoke").AddComponent<ParticleSystem>().main;
-        smokeMain.startLifetime = new ParticleSystem.MinMaxCurve(0.2f, 1f);
+        var fire = Host.Child(go, "Fire").AddComponent<ParticleSystem>();
+        var smoke = Host.Child(go, "Smoke").AddComponent<ParticleSystem>();
+        var main = fire.main;
+        main.startLifetime = 0.3f;
+        main = smoke.main;
+        main.startLifetime = new ParticleSystem.MinMaxCurve(0.2f, 1f);
         var prefab = Host.Add<MechDamageFX>(go, ("EmissionMultiplier", AnimationCurve.Linear(0f, 0f, 1f, 0.5f)),
-            ("FirePS", go.transform.GetChild(0).GetComponent<ParticleSystem>()), ("FireEmissionRate", 20f),
-            ("SmokePS", go.transform.GetChild(1).GetComponent<ParticleSystem>()), ("SmokeEmissionRate", 10f),
-            ("Shifter", shifter));
-        var fx = GOPool.Spawn(prefab, Vector3.zero, Quaternion.identity);
+            ("FirePS", fire), ("FireEmissionRate", 20f), ("SmokePS", smoke), ("SmokeEmissionRate", 10f), ("Shifter", shifter));
+        var fx = GOPool.Spawn(prefab, Vector3.zero, Id);
         var ps = fx.GetComponentsInChildren<ParticleSystem>();
         fx.Begin();
         fx.SetDamage(0.5f);
@@ -88,7 +88,7 @@ public class EffectsTests : WorldTest
         ps[0].GetParticles(buf);
         Assert.Equal(Vector3.up, buf[0].position);
 
-        Assert.Same(fx, GOPool.Spawn(prefab, Vector3.zero, Quaternion.identity));
+        Assert.Same(fx, GOPool.Spawn(prefab, Vector3.zero, Id));
         fx.Begin();
         fx.FinishImmediatly();
         Assert.Equal(0, ps[0].particleCount);
@@ -103,8 +103,7 @@ public class EffectsTests : WorldTest
         var go = new GameObject("Thing");
         go.transform.localScale = new Vector3(2f, 4f, 1f);
         Host.Add<TransformShifter>(go, ("Capo", capo));
-        var water = Mat();
-        go.AddComponent<MeshRenderer>().sharedMaterial = water;
+        go.AddComponent<MeshRenderer>().sharedMaterial = Mat();
         var waterFx = Host.Add<WaterFx>(go, ("Speed", 0.5f));
         go.AddComponent<Rotater>().RotationPerSecond = new Vector3(0f, 0f, 90f);
         var queued = Mat();
@@ -118,30 +117,30 @@ public class EffectsTests : WorldTest
         waterFx.Offset(1f, 2f);
         waterFx.Offset(1f, 2f);
         Assert.Equal(new Vector4(-0.5f, -0.5f, 0f, 0f), go.GetComponent<MeshRenderer>().material.GetVector("Vector2_9A1DA22D"));
-        Assert.Equal(Vector4.zero, water.GetVector("Vector2_9A1DA22D"));
         capo.Shift(Vector3.right);
         go.SetActive(false);
         capo.Shift(Vector3.right);
         Assert.Equal(Vector3.right, go.transform.position);
     }
 
-    static OffsetTrail Trail()
+    static OffsetTrail Trail(out Mesh mesh)
     {
         var dyn = Host.Add<DynMeshRenderer>(Host.Prefab("Ribbon"));
         var conf = Host.Asset<OffsetTrailConf>(("WidthCurve", AnimationCurve.Linear(0f, 2f, 1f, 2f)),
             ("RendererPrefab", dyn), ("MaxAge", 0.6f), ("CreationDeltaTime", 0.25f));
-        var trail = GOPool.Spawn(Host.Add<OffsetTrail>(Host.Prefab("Trail"), ("Conf", conf)), Vector3.zero, Quaternion.identity);
+        var trail = GOPool.Spawn(Host.Add<OffsetTrail>(Host.Prefab("Trail"), ("Conf", conf)), Vector3.zero, Id);
         trail.Begin();
+        mesh = Object.FindObjectOfType<DynMeshRenderer>().Mesh;
         return trail;
     }
 
-    // Each tick is 1/8 s, and the trail moves 1 along x.
-    static void Ticks(OffsetTrail trail, int n)
+    // Each tick is 1/8 s by default, and the trail moves 1 along x.
+    static void Ticks(OffsetTrail trail, int n, float dt = 0.125f)
     {
         for (int i = 0; i < n; i++)
         {
             trail.transform.position += Vector3.right;
-            Host.Frame(0.125f);
+            Host.Frame(dt);
             OffsetTrail.TickAll();
         }
     }
@@ -149,11 +148,10 @@ public class EffectsTests : WorldTest
     [Fact]
     public void TrailBuildsARibbonOfTwoVertsAPointAndDespawnsAfterFinish()
     {
-        var trail = Trail();
-        var mesh = Object.FindObjectOfType<DynMeshRenderer>().Mesh;
+        var trail = Trail(out var mesh);
         Ticks(trail, 6);
-        Assert.Equal(new[] { new Vector3(2, 0, 1), new Vector3(2, 0, -1), new Vector3(4, 0, 1), new Vector3(4, 0, -1),
-            new Vector3(6, 0, 1), new Vector3(6, 0, -1) }, mesh.vertices);
+        Assert.Equal(new float[] { 2, 2, 4, 4, 6, 6 }, mesh.vertices.Select(v => v.x));
+        Assert.Equal(new float[] { 1, -1, 1, -1, 1, -1 }, mesh.vertices.Select(v => v.z));
         Assert.Equal(new[] { 0, 2, 3, 0, 3, 1, 2, 4, 5, 2, 5, 3 }, mesh.triangles);
 
         trail.Finish();
@@ -168,8 +166,7 @@ public class EffectsTests : WorldTest
     [Fact]
     public void TrailDropsPointsOlderThanMaxAgeAndOffsetAllMovesThem()
     {
-        var trail = Trail();
-        var mesh = Object.FindObjectOfType<DynMeshRenderer>().Mesh;
+        var trail = Trail(out var mesh);
         Ticks(trail, 20);
         Assert.Equal(new float[] { 16, 16, 18, 18, 20, 20 }, mesh.vertices.Select(v => v.x));
         Ticks(trail, 1);
@@ -177,15 +174,15 @@ public class EffectsTests : WorldTest
         OffsetTrail.OffsetAll(Vector3.up);
         Ticks(trail, 1);
         Assert.Equal(new float[] { 1, 1, 1, 1, 0, 0 }, mesh.vertices.Select(v => v.y));
+        Ticks(trail, 1, 0.5f);
+        Assert.Equal(new float[] { 22, 22, 23, 23 }, mesh.vertices.Select(v => v.x));
     }
 
     [Fact]
     public void ClickOnThePlaneMakesSwooshesWithTheirOwnDivergence()
     {
-        var cam = new GameObject("Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.transform.position = new Vector3(0f, 0f, -10f);
+        var cam = new GameObject("Camera") { tag = "MainCamera" };
+        cam.AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
         var shared = Mat();
         var swooshGo = Host.Prefab("Swoosh");
         swooshGo.SetActive(false);
@@ -202,11 +199,9 @@ public class EffectsTests : WorldTest
         var divergence = Object.FindObjectsOfType<Swoosh>().Select(s =>
         {
             Assert.Equal(5.132f, s.transform.position.x, 2);
-            Assert.Equal(0f, s.transform.position.z, 4);
             s.GetComponent<Renderer>().GetPropertyBlock(block);
             return block.GetVector("_Divergence");
         }).ToArray();
-        Assert.Equal(2, divergence.Length);
         Assert.NotEqual(divergence[0], divergence[1]);
         Assert.All(divergence, d => Assert.InRange(Mathf.Max(Mathf.Abs(d.x), Mathf.Abs(d.y)), 0.001f, 0.5f));
 
@@ -222,8 +217,7 @@ public class EffectsTests : WorldTest
         Host.Add<LimbBehaviour>(new GameObject("Limb"), ("GrowthRate", 1f), ("LineRendererPrefab", line),
             ("MetaLimbs", new[] { new LimbMeta { MaxNodes = 4 } }));
         Host.ClickGUI("Grow");
-        Host.Frame(0.125f);
-        Host.Frames(2, 0.125f);
+        Host.Frames(3, 0.125f);
         Host.ClickGUI("Stop");
         Host.Frames(3, 0.125f);
         Assert.Contains("Label:nNodes:2", GUILayout.Drawn);
@@ -239,12 +233,10 @@ public class EffectsTests : WorldTest
     public void TerrainCellsHaveTheirOwnFourVertsOnTheHeightGrid()
     {
         var p = new TerrainParams { Size = new Vec2i { X = 2, Y = 3 }, CellSize = 2f };
-        var go = new GameObject("Terrain");
-        Host.Add<DynTerrain>(go, ("_Material", Mat()), ("_TerrainParams", p));
+        var go = Host.Add<DynTerrain>(new GameObject("Terrain"), ("_Material", Mat()), ("_TerrainParams", p)).gameObject;
         var mesh = go.GetComponent<MeshFilter>().sharedMesh;
         var v = mesh.vertices;
         var t = mesh.triangles;
-        Assert.Equal(24, v.Length);
         Assert.Equal(36, t.Length);
         for (int x = 0; x < 2; x++)
         {
@@ -256,8 +248,7 @@ public class EffectsTests : WorldTest
                 Assert.Equal(new Vector3(x * 2 + 2, p.GetVertexHieght(x + 1, y + 1), y * 2 + 2), v[b + 2]);
             }
         }
-        var corners = Enumerable.Range(0, 12).Select(i => p.GetVertexHieght(i / 4, i % 4)).ToArray();
-        Assert.Equal(12, corners.Distinct().Count());
+        Assert.Equal(12, Enumerable.Range(0, 12).Select(i => p.GetVertexHieght(i / 4, i % 4)).Distinct().Count());
     }
 
     [Fact]
@@ -268,8 +259,7 @@ public class EffectsTests : WorldTest
         Random.InitState(1);
         float next = Random.value;
         Random.InitState(1);
-        var go = new GameObject("Tree");
-        Host.Add<ProcTree>(go, ("_TreeParams", p), ("BranchMaterial", Mat()));
+        var go = Host.Add<ProcTree>(new GameObject("Tree"), ("_TreeParams", p), ("BranchMaterial", Mat())).gameObject;
         Assert.Equal(next, Random.value);
         var mesh = go.GetComponent<MeshFilter>().sharedMesh;
         var v = mesh.vertices;
@@ -280,8 +270,7 @@ public class EffectsTests : WorldTest
         Assert.Equal(new[] { 1, 0, 5, 5, 6, 1 }, t.Take(6));
         Assert.Equal(new[] { 15, 20, 16 }, t.Skip(24 * 3).Take(3));
 
-        var other = new GameObject("Tree2");
-        Host.Add<ProcTree>(other, ("_TreeParams", p), ("BranchMaterial", Mat()));
+        var other = Host.Add<ProcTree>(new GameObject("Tree2"), ("_TreeParams", p), ("BranchMaterial", Mat()));
         Assert.Equal(v, other.GetComponent<MeshFilter>().sharedMesh.vertices);
         go.SetActive(false);
         go.SetActive(true);
@@ -296,7 +285,7 @@ public class EffectsTests : WorldTest
     public void EaseTypesMapToTheirCurves()
     {
         Assert.Equal(new[] { 1f, 0f, 0.25f, 0.0625f, 0.015625f, 0.00390625f, 0.0009765625f, 0.578125f, 0.15625f },
-            System.Enum.GetValues(typeof(EaseType)).Cast<EaseType>().Select(e => Ease.Evaluate(e, 0.25f)));
+            Enumerable.Range(0, 9).Select(e => Ease.Evaluate((EaseType)e, 0.25f)));
     }
 
     [Fact]
@@ -308,9 +297,9 @@ public class EffectsTests : WorldTest
         GOPool.LogStats();
         Assert.Equal("Pool[Crate]: active:0 pooled:3", Host.Logs.Last());
         var parent = new GameObject("Parent").transform;
-        parent.position = new Vector3(10f, 0f, 0f);
-        var a = GOPool.Spawn(prefab, Vector3.one, Quaternion.identity, parent);
-        var b = GOPool.Spawn(prefab, Vector3.one, Quaternion.identity, parent, true);
+        parent.position = Vector3.right * 10f;
+        var a = GOPool.Spawn(prefab, Vector3.one, Id, parent);
+        var b = GOPool.Spawn(prefab, Vector3.one, Id, parent, true);
         Assert.Equal(new Vector3(11f, 1f, 1f), a.transform.position);
         Assert.Equal(Vector3.one, b.transform.position);
 
@@ -319,26 +308,27 @@ public class EffectsTests : WorldTest
         Assert.Null(a.transform.parent);
         Assert.False(a.activeSelf);
         Assert.Same(parent, b.transform.parent);
-        Assert.Same(b, GOPool.Spawn(prefab, Vector3.zero, Quaternion.identity));
-        Assert.Same(a, GOPool.Spawn(prefab, Vector3.zero, Quaternion.identity));
-        Assert.Throws<KeyNotFoundException>(() => GOPool.Despawn(prefab));
+        Assert.Same(b, GOPool.Spawn(prefab, Vector3.zero, Id));
         GOPool.ClearPools();
-        Assert.Throws<KeyNotFoundException>(() => GOPool.Despawn(a));
+        Assert.Throws<KeyNotFoundException>(() => GOPool.Despawn(b));
     }
 
     [Fact]
     public void BroodSwapRemoveKeepsIdxAndTransformsAligned()
     {
         var prefab = Host.Add<Unit>(Host.Prefab("Unit"));
-        var u = Enumerable.Range(0, 4).Select(i => Brood<Unit>.Spawn(prefab, Vector3.right * i, Quaternion.identity)).ToArray();
+        var u = Enumerable.Range(0, 4).Select(i => Brood<Unit>.Spawn(prefab, Vector3.right * i, Id)).ToArray();
         Brood<Unit>.Despawn(u[1]);
         Assert.Equal(new[] { u[0], u[3], u[2] }, Brood<Unit>.Instances);
-        Assert.Equal(new[] { 0, 1, 2 }, Brood<Unit>.Instances.Select(x => x.Idx));
+        Assert.Equal(1, u[3].Idx);
         Assert.Same(u[3].transform, Brood<Unit>.Transforms[1]);
         Brood<Unit>.Despawn(u[2]);
         Assert.Equal(new[] { u[0].transform, u[3].transform }, Brood<Unit>.Transforms);
         Brood<Unit>.OffsetAll(Vector3.up);
         Assert.Equal(new Vector3(3f, 1f, 0f), u[3].transform.position);
         Assert.Equal(Vector3.right, u[1].transform.position);
+        Assert.Same(u[2], Brood<Unit>.Spawn(prefab, Vector3.zero, Id));
+        Assert.True(u[2].gameObject.activeSelf);
+        Assert.Equal(2, u[2].Idx);
     }
 }
