@@ -165,6 +165,7 @@ namespace UnityEngine
         private Mesh m_Mesh;
 
         /// <summary>The copy made by the first read of <see cref="mesh"/>.</summary>
+        [NonSerialized]
         private Mesh m_Instance;
 
         public Mesh sharedMesh
@@ -329,7 +330,8 @@ namespace UnityEngine
         [SerializeField]
         private Material m_Material;
 
-        /// <summary>The copy made by the first read of <see cref="material"/>.</summary>
+        /// <summary>The copy made by the first read of <see cref="material"/>; a clone makes its own.</summary>
+        [NonSerialized]
         private Material m_Instance;
 
         /// <summary>Runtime only: not serialized, so a clone starts with its own empty block.</summary>
