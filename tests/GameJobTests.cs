@@ -22,11 +22,6 @@ public class GameJobTests : WorldTest
         return S;
     }
 
-    string Up()
-    {
-        return Program.Status(S).Split(" | ")[0].Substring("screen: ".Length);
-    }
-
     static Hostile[] Live()
     {
         return Brood<Hostile>.Instances.ToArray();
@@ -64,21 +59,6 @@ public class GameJobTests : WorldTest
         {
             h.Inflict(99f, team, Damage_Kind.Projectile);
         }
-    }
-
-    [Fact]
-    public void TitleIgnoresItsFirstTickThenQuitsOnEscapeAndOpensOptions()
-    {
-        Host.PressKey(KeyCode.Escape);
-        Scene(play: false);
-        Assert.False(Host.QuitRequested);
-        Program.Run("click Options");
-        Assert.Equal("Options", Up());
-        Program.Run("click Close");
-        Host.Frame();
-        Assert.Equal("Title", Up());
-        Program.Run("Escape");
-        Assert.True(Host.QuitRequested);
     }
 
     [Fact]
@@ -197,7 +177,7 @@ public class GameJobTests : WorldTest
         Host.Frames(30);
         Program.Run("Escape");
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("Pause", Up());
+        Assert.Equal("Pause", ScreenUp(S));
         var h = Live()[0];
         var at = h.transform.position;
         var up = h.transform.up;
@@ -209,7 +189,7 @@ public class GameJobTests : WorldTest
 
         Program.Run("click Resume");
         Host.Frame();
-        Assert.Equal("none", Up());
+        Assert.Equal("none", ScreenUp(S));
         Assert.NotEqual(at, h.transform.position);
 
         int over = -1;
@@ -221,7 +201,7 @@ public class GameJobTests : WorldTest
         Assert.False(S.Game.IsPlaying);
         Assert.Equal(0, Hostile.HostileCount);
         Assert.False(h.gameObject.activeSelf);
-        Assert.Equal("Title", Up());
+        Assert.Equal("Title", ScreenUp(S));
     }
 
     [Fact]
@@ -230,27 +210,27 @@ public class GameJobTests : WorldTest
         Scene(play: false);
         Host.PressKey(KeyCode.Space);
         Program.Run("click Leaders");
-        Assert.Equal("Leaders", Up());
+        Assert.Equal("Leaders", ScreenUp(S));
         Program.Run("Escape");
         Host.Frame();
-        Assert.Equal("Title", Up());
+        Assert.Equal("Title", ScreenUp(S));
 
         Host.PressKey(KeyCode.Escape);
         Program.Run("click Credits");
-        Assert.Equal("Credits", Up());
+        Assert.Equal("Credits", ScreenUp(S));
         Program.Run("Space");
         Host.Frame();
-        Assert.Equal("Title", Up());
+        Assert.Equal("Title", ScreenUp(S));
 
         Program.Run("click Leaders");
         Program.Run("click Close");
         Host.Frame();
-        Assert.Equal("Title", Up());
+        Assert.Equal("Title", ScreenUp(S));
         Program.Run("click Leaders");
         Program.Run("click Start");
         Host.Frame();
         Assert.True(S.Game.IsPlaying);
-        Assert.Equal("none", Up());
+        Assert.Equal("none", ScreenUp(S));
     }
 
     [Fact]

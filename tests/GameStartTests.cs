@@ -4,11 +4,6 @@ using Xunit;
 
 public class GameStartTests : WorldTest
 {
-    static string Screen(GameScene scene)
-    {
-        return Program.Status(scene).Split(" | ")[0].Substring("screen: ".Length);
-    }
-
     [Fact]
     public void StartUpShowsTheTitleAppliesSavedOptionsAndInitsTheCameraCapo()
     {
@@ -18,7 +13,7 @@ public class GameStartTests : WorldTest
         var scene = GameScene.Build();
         Host.Frame();
 
-        Assert.Equal("Title", Screen(scene));
+        Assert.Equal("Title", ScreenUp(scene));
         scene.Mixer.GetFloat("MusicVolume", out float music);
         Assert.Equal(-20f, music);
         Assert.Equal(1280, UnityEngine.Screen.width);
@@ -37,13 +32,13 @@ public class GameStartTests : WorldTest
         Assert.True(Host.QuitRequested);
 
         Program.Run("click Options");
-        Assert.Equal("Options", Screen(scene));
+        Assert.Equal("Options", ScreenUp(scene));
         Program.Run("click Close");
         Program.Run("click Leaders");
-        Assert.Equal("Leaders", Screen(scene));
+        Assert.Equal("Leaders", ScreenUp(scene));
         Host.PressKey(KeyCode.Space);
         Program.Run("click Close");
-        Assert.Equal("Title", Screen(scene));
+        Assert.Equal("Title", ScreenUp(scene));
         Assert.False(scene.Game.IsPlaying);
         Program.Run("Space");
         Assert.True(scene.Game.IsPlaying);

@@ -20,6 +20,14 @@ public abstract class WorldTest : IDisposable
         Brood<Hostile>.Transforms.Clear();
     }
 
+    /// <summary>
+    /// The screen that is up in the example's status line.
+    /// </summary>
+    protected static string ScreenUp(GameScene scene)
+    {
+        return Program.Status(scene).Split(" | ")[0].Substring("screen: ".Length);
+    }
+
     public void Dispose()
     {
         Host.ResetWorld();
