@@ -19,7 +19,7 @@ namespace QuaviTro
 
         public AudioClip GetNextClip()
         {
-            // With a single clip this branch runs on every call, so that clip is returned each
+            // With a single clip this branch runs on every call after the first, so that clip is returned each
             // time.
             if (LastClipIdx + 1 >= Clips.Length)
             {
