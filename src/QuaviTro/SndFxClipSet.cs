@@ -19,8 +19,8 @@ namespace QuaviTro
 
         public AudioClip GetNextClip()
         {
-            // With a single clip this branch runs on every call after the first, so that clip is returned each
-            // time.
+            // With a single clip this branch runs on every call after the first, so that clip is
+            // returned each time.
             if (LastClipIdx + 1 >= Clips.Length)
             {
                 LastClipIdx = 0;
