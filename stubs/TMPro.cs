@@ -44,7 +44,6 @@ namespace TMPro
             public string text
             {
                 get { return m_Text; }
-                set { m_Text = value; }
             }
         }
 
@@ -61,7 +60,6 @@ namespace TMPro
         public UnityEvent<int> onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         /// <summary>
