@@ -1,7 +1,6 @@
 // Stand-in for the InControl input package (namespace InControl): the InputManager with its
 // attached devices and device managers updated each frame, InputDevice, OuyaEverywhereDevice
 // (connection set by the host) and player action sets whose actions are bound to keyboard keys.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using UnityEngine;
@@ -114,27 +113,15 @@ namespace InControl
     {
         None,
         Space,
-        Escape,
-        Return
+        Escape
     }
 
     // A named group of player actions.
     public class PlayerActionSet
     {
-        private readonly List<PlayerAction> actions = new List<PlayerAction>();
-
         public PlayerAction CreatePlayerAction(string name)
         {
-            foreach (PlayerAction existing in actions)
-            {
-                if (existing.Name == name)
-                {
-                    throw new InvalidOperationException("Action '" + name + "' already exists in this set.");
-                }
-            }
-            var action = new PlayerAction(name);
-            actions.Add(action);
-            return action;
+            return new PlayerAction(name);
         }
     }
 
@@ -182,8 +169,6 @@ namespace InControl
                     return KeyCode.Space;
                 case Key.Escape:
                     return KeyCode.Escape;
-                case Key.Return:
-                    return KeyCode.Return;
                 default:
                     return KeyCode.None;
             }

@@ -275,12 +275,6 @@ public static class LeanTween
 {
     private static readonly List<LTDescr> s_Tweens = new List<LTDescr>();
 
-    /// <summary>Read-back: the tweens still running (or waiting out their delay).</summary>
-    internal static IReadOnlyList<LTDescr> Tweens
-    {
-        get { return s_Tweens; }
-    }
-
     private static LTDescr Add(LTDescr d)
     {
         s_Tweens.Add(d);
