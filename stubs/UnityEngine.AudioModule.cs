@@ -64,7 +64,6 @@ namespace UnityEngine
         private bool m_Loop;
 
         private bool m_Playing;
-        private bool m_Paused;
         private float m_Time;
 
         public AudioClip clip
@@ -76,7 +75,6 @@ namespace UnityEngine
                 {
                     // A new clip ends what the old one was playing.
                     m_Playing = false;
-                    m_Paused = false;
                     m_Time = 0f;
                 }
                 m_Clip = value;
@@ -99,16 +97,11 @@ namespace UnityEngine
         public float time
         {
             get { return m_Time; }
-            set
-            {
-                float len = m_Clip != null ? m_Clip.length : 0f;
-                m_Time = Mathf.Clamp(value, 0f, len);
-            }
         }
 
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && isActiveAndEnabled; }
+            get { return m_Playing && isActiveAndEnabled; }
         }
 
         /// <summary>Starts the clip from the beginning (nothing happens without a clip or when inactive).</summary>
@@ -125,7 +118,6 @@ namespace UnityEngine
             }
             m_Time = 0f;
             m_Playing = true;
-            m_Paused = false;
             if (!s_Live.Contains(this))
             {
                 s_Live.Add(this);
@@ -136,21 +128,7 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
             m_Time = 0f;
-        }
-
-        public void Pause()
-        {
-            if (m_Playing)
-            {
-                m_Paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            m_Paused = false;
         }
 
         /// <summary>Advances every playing source by dt seconds (the host calls it each frame).</summary>
@@ -183,10 +161,6 @@ namespace UnityEngine
             {
                 // Unity stops the audio of a deactivated or disabled source.
                 Stop();
-                return;
-            }
-            if (m_Paused)
-            {
                 return;
             }
             float len = m_Clip.length;
