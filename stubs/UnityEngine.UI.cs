@@ -20,7 +20,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -37,19 +36,12 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
         }
 
         /// <summary>How much of the image is shown, kept within 0 to 1.</summary>
@@ -62,13 +54,6 @@ namespace UnityEngine.UI
 
     public class RawImage : MonoBehaviour
     {
-        [SerializeField] private Texture m_Texture;
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set { m_Texture = value; }
-        }
     }
 
     public class Slider : MonoBehaviour
@@ -82,7 +67,6 @@ namespace UnityEngine.UI
         public UnityEvent<float> onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public float minValue
@@ -167,7 +151,6 @@ namespace UnityEngine.UI
         public UnityEvent<bool> onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         /// <summary>onValueChanged fires only when the state changes.</summary>
@@ -198,37 +181,22 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return m_Content; }
-            set { m_Content = value; }
         }
 
         public RectTransform viewport
         {
             get { return m_Viewport; }
-            set { m_Viewport = value; }
         }
 
         public UnityEvent<Vector2> onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         /// <summary>
         /// Scroll position, each axis 0 to 1: x 0 is the left edge, y 1 is the top. Setting it
         /// moves the content inside the viewport and fires onValueChanged when it changes.
         /// </summary>
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set { SetNormalizedPosition(value); }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { SetNormalizedPosition(new Vector2(value, m_NormalizedPosition.y)); }
-        }
-
         public float verticalNormalizedPosition
         {
             get { return m_NormalizedPosition.y; }
