@@ -23,16 +23,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         public void Invoke()
         {
             // A snapshot, so a listener may add or remove listeners while the event runs.
@@ -41,12 +31,6 @@ namespace UnityEngine.Events
             {
                 calls[i]();
             }
-        }
-
-        /// <summary>Read-back: how many runtime listeners are attached.</summary>
-        internal int ListenerCount
-        {
-            get { return m_Listeners.Count; }
         }
     }
 
@@ -63,16 +47,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             UnityAction<T0>[] calls = m_Listeners.ToArray();
@@ -80,12 +54,6 @@ namespace UnityEngine.Events
             {
                 calls[i](arg0);
             }
-        }
-
-        /// <summary>Read-back: how many runtime listeners are attached.</summary>
-        internal int ListenerCount
-        {
-            get { return m_Listeners.Count; }
         }
     }
 }
