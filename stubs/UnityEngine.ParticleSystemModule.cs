@@ -10,8 +10,6 @@ namespace UnityEngine
     public enum ParticleSystemCurveMode
     {
         Constant = 0,
-        Curve = 1,
-        TwoCurves = 2,
         TwoConstants = 3
     }
 
@@ -40,15 +38,14 @@ namespace UnityEngine
         public float time
         {
             get { return m_Time; }
-            set { m_Time = value; }
         }
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public MainModule main { get { return new MainModule(this); } }
 
-        public void Play(bool withChildren = true)
+        public void Play()
         {
-            foreach (ParticleSystem ps in Targets(withChildren))
+            foreach (ParticleSystem ps in Targets(true))
             {
                 if (!ps.m_Playing)
                 {
@@ -71,9 +68,9 @@ namespace UnityEngine
         }
 
         /// <summary>Removes every live particle; playing goes on.</summary>
-        public void Clear(bool withChildren = true)
+        public void Clear()
         {
-            foreach (ParticleSystem ps in Targets(withChildren))
+            foreach (ParticleSystem ps in Targets(true))
             {
                 ps.m_Particles.Clear();
             }
@@ -94,10 +91,6 @@ namespace UnityEngine
         /// <summary>Copies the live particles into the array (as many as fit) and returns how many.</summary>
         public int GetParticles(Particle[] particles)
         {
-            if (particles == null)
-            {
-                throw new ArgumentNullException(nameof(particles));
-            }
             int n = Math.Min(particles.Length, m_Particles.Count);
             m_Particles.CopyTo(0, particles, 0, n);
             return n;
@@ -106,10 +99,6 @@ namespace UnityEngine
         /// <summary>The live particles become the first size entries of the array.</summary>
         public void SetParticles(Particle[] particles, int size = -1)
         {
-            if (particles == null)
-            {
-                throw new ArgumentNullException(nameof(particles));
-            }
             int n = size < 0 ? particles.Length : Math.Min(size, particles.Length);
             m_Particles.Clear();
             for (int i = 0; i < n; i++)
@@ -175,8 +164,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A value given as a constant, two constants, a curve or two curves. As in Unity,
-        /// constant and constantMax are the same value.
+        /// A value given as a constant or two constants.
         /// </summary>
         [Serializable]
         public struct MinMaxCurve
@@ -187,21 +175,12 @@ namespace UnityEngine
             private float m_ConstantMin;
             [SerializeField]
             private float m_ConstantMax;
-            [SerializeField]
-            private float m_CurveMultiplier;
-            [SerializeField]
-            private AnimationCurve m_CurveMin;
-            [SerializeField]
-            private AnimationCurve m_CurveMax;
 
             public MinMaxCurve(float constant)
             {
                 m_Mode = ParticleSystemCurveMode.Constant;
                 m_ConstantMin = 0f;
                 m_ConstantMax = constant;
-                m_CurveMultiplier = 0f;
-                m_CurveMin = null;
-                m_CurveMax = null;
             }
 
             public MinMaxCurve(float min, float max)
@@ -209,29 +188,6 @@ namespace UnityEngine
                 m_Mode = ParticleSystemCurveMode.TwoConstants;
                 m_ConstantMin = min;
                 m_ConstantMax = max;
-                m_CurveMultiplier = 0f;
-                m_CurveMin = null;
-                m_CurveMax = null;
-            }
-
-            public MinMaxCurve(float multiplier, AnimationCurve curve)
-            {
-                m_Mode = ParticleSystemCurveMode.Curve;
-                m_ConstantMin = 0f;
-                m_ConstantMax = 0f;
-                m_CurveMultiplier = multiplier;
-                m_CurveMin = null;
-                m_CurveMax = curve;
-            }
-
-            public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max)
-            {
-                m_Mode = ParticleSystemCurveMode.TwoCurves;
-                m_ConstantMin = 0f;
-                m_ConstantMax = 0f;
-                m_CurveMultiplier = multiplier;
-                m_CurveMin = min;
-                m_CurveMax = max;
             }
 
             public static implicit operator MinMaxCurve(float constant)
@@ -239,10 +195,8 @@ namespace UnityEngine
                 return new MinMaxCurve(constant);
             }
 
-            public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
-            public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
-            public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
+            public ParticleSystemCurveMode mode { get { return m_Mode; } }
+            public float constantMax { get { return m_ConstantMax; } }
 
             /// <summary>
             /// The value at time (0..1 through the curves) with lerpFactor choosing between the min
@@ -254,16 +208,8 @@ namespace UnityEngine
                 {
                     case ParticleSystemCurveMode.Constant:
                         return m_ConstantMax;
-                    case ParticleSystemCurveMode.TwoConstants:
-                        return Mathf.Lerp(m_ConstantMin, m_ConstantMax, lerpFactor);
-                    case ParticleSystemCurveMode.Curve:
-                        return (m_CurveMax != null ? m_CurveMax.Evaluate(time) : 0f) * m_CurveMultiplier;
                     default:
-                        {
-                            float a = m_CurveMin != null ? m_CurveMin.Evaluate(time) : 0f;
-                            float b = m_CurveMax != null ? m_CurveMax.Evaluate(time) : 0f;
-                            return Mathf.Lerp(a, b, lerpFactor) * m_CurveMultiplier;
-                        }
+                        return Mathf.Lerp(m_ConstantMin, m_ConstantMax, lerpFactor);
                 }
             }
         }
