@@ -12,7 +12,6 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal = 0,
-        Ignore = 1,
         Collide = 2
     }
 
@@ -61,30 +60,12 @@ namespace UnityEngine
         public bool enabled
         {
             get { return m_Enabled; }
-            set { m_Enabled = value; }
         }
 
         public bool isTrigger
         {
             get { return m_IsTrigger; }
             set { m_IsTrigger = value; }
-        }
-
-        /// <summary>The Rigidbody on this object or the nearest parent that has one.</summary>
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null)
-                    {
-                        return rb;
-                    }
-                }
-                return null;
-            }
         }
     }
 
@@ -93,25 +74,15 @@ namespace UnityEngine
         [SerializeField]
         private float m_Radius = 0.5f;
 
-        [SerializeField]
-        private Vector3 m_Center;
-
         public float radius
         {
             get { return m_Radius; }
             set { m_Radius = value; }
         }
 
-        /// <summary>Centre in the object's local space.</summary>
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
         internal Vector3 WorldCenter
         {
-            get { return transform.TransformPoint(m_Center); }
+            get { return transform.position; }
         }
 
         /// <summary>Radius times the largest absolute lossy scale component.</summary>
@@ -129,28 +100,18 @@ namespace UnityEngine
     public struct RaycastHit
     {
         private Collider m_Collider;
-        private Vector3 m_Point;
-        private float m_Distance;
 
-        internal RaycastHit(Collider collider, Vector3 point, float distance)
+        internal RaycastHit(Collider collider)
         {
             m_Collider = collider;
-            m_Point = point;
-            m_Distance = distance;
         }
 
-        public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Vector3 point { get { return m_Point; } }
-        public float distance { get { return m_Distance; } }
     }
 
     public static class Physics
     {
         private const int DefaultRaycastLayers = ~(1 << 2);
-
-        /// <summary>Whether queries with UseGlobal hit triggers (Unity's default: yes).</summary>
-        internal static bool queriesHitTriggers = true;
 
         /// <summary>Trigger pairs overlapping after the last step, in the order they began.</summary>
         private static readonly List<Pair> s_Overlaps = new List<Pair>();
@@ -170,18 +131,11 @@ namespace UnityEngine
             {
                 return false;
             }
-            bool hitTriggers = queryTriggerInteraction == QueryTriggerInteraction.Collide
-                || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
-
             bool found = false;
             float best = float.PositiveInfinity;
             foreach (SphereCollider col in LiveSphereColliders())
             {
                 if ((layerMask & (1 << col.gameObject.layer)) == 0)
-                {
-                    continue;
-                }
-                if (col.isTrigger && !hitTriggers)
                 {
                     continue;
                 }
@@ -213,9 +167,7 @@ namespace UnityEngine
                     continue;
                 }
                 best = t;
-                Vector3 sweptCenter = origin + dir * t;
-                Vector3 toSwept = (sweptCenter - c).normalized;
-                hitInfo = new RaycastHit(col, c + toSwept * r, t);
+                hitInfo = new RaycastHit(col);
                 found = true;
             }
             return found;
@@ -323,7 +275,6 @@ namespace UnityEngine
         internal static void ResetAll()
         {
             s_Overlaps.Clear();
-            queriesHitTriggers = true;
         }
 
         private static void Send(Collider receiver, string method, Collider other)
