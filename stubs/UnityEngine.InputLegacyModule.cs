@@ -38,11 +38,6 @@ namespace UnityEngine
             return s_Down.Contains(key);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return s_Down.Contains(key);
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return s_Down.Contains(KeyCode.Mouse0 + button);

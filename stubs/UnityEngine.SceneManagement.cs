@@ -21,15 +21,6 @@ namespace UnityEngine.SceneManagement
             this.handle = handle;
         }
 
-        public string name
-        {
-            get
-            {
-                SceneManager.LoadedScene loaded = SceneManager.Find(handle);
-                return loaded == null ? null : loaded.Name;
-            }
-        }
-
         public bool isLoaded
         {
             get

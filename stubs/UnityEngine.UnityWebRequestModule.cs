@@ -57,11 +57,6 @@ namespace UnityEngine.Networking
             get { return done ? errorText : null; }
         }
 
-        public long responseCode
-        {
-            get { return done ? code : 0; }
-        }
-
         public DownloadHandler downloadHandler
         {
             get { return handler; }
