@@ -28,10 +28,7 @@ namespace UnityEngine
 
         public int vertexCount { get { return m_Vertices.Count; } }
         public Vector3[] vertices { get { return m_Vertices.ToArray(); } }
-        public Vector3[] normals { get { return m_Normals.ToArray(); } }
-        public Vector2[] uv { get { return m_UVs[0].ToArray(); } }
         public int[] triangles { get { return m_Triangles.ToArray(); } }
-        public Bounds bounds { get { return m_Bounds; } }
 
         public void Clear()
         {
@@ -47,67 +44,24 @@ namespace UnityEngine
 
         public void SetVertices(List<Vector3> inVertices)
         {
-            if (inVertices == null)
-            {
-                throw new ArgumentNullException(nameof(inVertices));
-            }
-            for (int i = 0; i < m_Triangles.Count; i++)
-            {
-                if (m_Triangles[i] >= inVertices.Count)
-                {
-                    throw new ArgumentException("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array.");
-                }
-            }
             m_Vertices.Clear();
             m_Vertices.AddRange(inVertices);
         }
 
         public void SetNormals(List<Vector3> inNormals)
         {
-            if (inNormals == null)
-            {
-                throw new ArgumentNullException(nameof(inNormals));
-            }
-            if (inNormals.Count != 0 && inNormals.Count != m_Vertices.Count)
-            {
-                throw new ArgumentException("Mesh.normals is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
-            }
             m_Normals.Clear();
             m_Normals.AddRange(inNormals);
         }
 
         public void SetUVs(int channel, List<Vector2> uvs)
         {
-            if (channel < 0 || channel >= m_UVs.Length)
-            {
-                throw new ArgumentException("The uv channel must be between 0 and 7.", nameof(channel));
-            }
-            if (uvs == null)
-            {
-                throw new ArgumentNullException(nameof(uvs));
-            }
-            if (uvs.Count != 0 && uvs.Count != m_Vertices.Count)
-            {
-                throw new ArgumentException("Mesh.uv is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
-            }
             m_UVs[channel].Clear();
             m_UVs[channel].AddRange(uvs);
         }
 
-        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true)
+        public void SetTriangles(List<int> triangles, int submesh)
         {
-            if (triangles == null)
-            {
-                throw new ArgumentNullException(nameof(triangles));
-            }
-            if (submesh != 0)
-            {
-                throw new ArgumentException("Failed setting triangles. Submesh index is out of bounds.", nameof(submesh));
-            }
-            if (triangles.Count % 3 != 0)
-            {
-                throw new ArgumentException("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
-            }
             for (int i = 0; i < triangles.Count; i++)
             {
                 if (triangles[i] < 0 || triangles[i] >= m_Vertices.Count)
@@ -118,10 +72,7 @@ namespace UnityEngine
             }
             m_Triangles.Clear();
             m_Triangles.AddRange(triangles);
-            if (calculateBounds)
-            {
-                RecalculateBounds();
-            }
+            RecalculateBounds();
         }
 
         public void RecalculateBounds()
@@ -141,22 +92,6 @@ namespace UnityEngine
             }
             m_Bounds = new Bounds((min + max) * 0.5f, max - min);
         }
-
-        /// <summary>A copy of this mesh's data (what MeshFilter.mesh makes on first read).</summary>
-        internal Mesh Copy()
-        {
-            Mesh copy = new Mesh();
-            copy.name = name;
-            copy.m_Vertices.AddRange(m_Vertices);
-            copy.m_Normals.AddRange(m_Normals);
-            for (int i = 0; i < m_UVs.Length; i++)
-            {
-                copy.m_UVs[i].AddRange(m_UVs[i]);
-            }
-            copy.m_Triangles.AddRange(m_Triangles);
-            copy.m_Bounds = m_Bounds;
-            return copy;
-        }
     }
 
     public sealed class MeshFilter : Component
@@ -164,40 +99,10 @@ namespace UnityEngine
         [SerializeField]
         private Mesh m_Mesh;
 
-        /// <summary>The copy made by the first read of <see cref="mesh"/>.</summary>
-        [NonSerialized]
-        private Mesh m_Instance;
-
         public Mesh sharedMesh
         {
             get { return m_Mesh; }
             set { m_Mesh = value; }
-        }
-
-        /// <summary>
-        /// The first read gives this filter its own copy of the shared mesh (a new empty one when
-        /// there is none) and keeps using that copy from then on.
-        /// </summary>
-        public Mesh mesh
-        {
-            get
-            {
-                if (m_Instance == null || !ReferenceEquals(m_Instance, m_Mesh))
-                {
-                    m_Instance = m_Mesh != null ? m_Mesh.Copy() : new Mesh();
-                    if (m_Mesh != null)
-                    {
-                        m_Instance.name = m_Mesh.name + " Instance";
-                    }
-                    m_Mesh = m_Instance;
-                }
-                return m_Instance;
-            }
-            set
-            {
-                m_Mesh = value;
-                m_Instance = value;
-            }
         }
     }
 
@@ -290,11 +195,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, Vector4> m_Vectors = new Dictionary<int, Vector4>();
 
-        public void SetVector(string name, Vector4 value)
-        {
-            SetVector(Shader.PropertyToID(name), value);
-        }
-
         public void SetVector(int nameID, Vector4 value)
         {
             m_Vectors[nameID] = value;
@@ -363,11 +263,6 @@ namespace UnityEngine
                     m_Material = m_Instance;
                 }
                 return m_Instance;
-            }
-            set
-            {
-                m_Material = value;
-                m_Instance = value;
             }
         }
 
@@ -448,13 +343,6 @@ namespace UnityEngine
 
         private const float NearClipPlane = 0.3f;
 
-        /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
         public static Camera main
         {
@@ -483,7 +371,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Perspective ray through a screen point (pixels, origin bottom-left) starting on the near
-        /// plane, from fieldOfView, Screen.width/height and the camera's transform (looking along
+        /// plane, from the vertical field of view, Screen.width/height and the camera's transform (looking along
         /// its forward, +Z).
         /// </summary>
         public Ray ScreenPointToRay(Vector3 pos)
@@ -530,8 +418,8 @@ namespace UnityEngine
             m_Value = value;
         }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
+        public float time { get { return m_Time; } }
+        public float value { get { return m_Value; } }
     }
 
     /// <summary>
@@ -607,23 +495,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        internal int m_Width;
-        internal int m_Height;
-
         protected Texture()
         {
-        }
-
-        public int width { get { return m_Width; } }
-        public int height { get { return m_Height; } }
-    }
-
-    public sealed class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
         }
     }
 
