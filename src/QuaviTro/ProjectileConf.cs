@@ -8,6 +8,5 @@ namespace QuaviTro
         public Team Team;
         public float Speed = 100f;
         public float LifeTime = 1f;
-        public float Damage = 1f;
     }
 }
