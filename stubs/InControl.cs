@@ -121,7 +121,7 @@ namespace InControl
     {
         public PlayerAction CreatePlayerAction(string name)
         {
-            return new PlayerAction(name);
+            return new PlayerAction();
         }
     }
 
@@ -130,12 +130,9 @@ namespace InControl
     {
         private readonly List<Key> bindings = new List<Key>();
 
-        internal PlayerAction(string name)
+        internal PlayerAction()
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public void AddDefaultBinding(Key key)
         {
