@@ -1,6 +1,6 @@
 // Stand-in for the rendering part of Unity's UnityEngine.CoreModule: Mesh, MeshFilter, Renderer,
 // MeshRenderer, LineRenderer, Material, Shader, MaterialPropertyBlock, Camera, Gizmos,
-// AnimationCurve/Keyframe, Sprite, Texture, Texture2D. Nothing is drawn: these keep what they are
+// AnimationCurve/Keyframe, Sprite, Texture. Nothing is drawn: these keep what they are
 // given (with read-backs) so the game's scripts and the tests can see the results.
 using System;
 using System.Collections.Generic;

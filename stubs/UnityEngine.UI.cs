@@ -194,8 +194,8 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Scroll position, each axis 0 to 1: x 0 is the left edge, y 1 is the top. Setting it
-        /// moves the content inside the viewport and fires onValueChanged when it changes.
+        /// Vertical scroll position, 0 to 1, 1 at the top. Setting it moves the content inside the
+        /// viewport and fires onValueChanged when it changes.
         /// </summary>
         public float verticalNormalizedPosition
         {

@@ -1,6 +1,5 @@
-// Stand-in for Unity's UnityEngine.UIModule: CanvasGroup, which holds the alpha, interactable and
-// blocksRaycasts of a group of UI elements. Nothing is drawn; the values are kept for the
-// scripts (and tests) to read back.
+// Stand-in for Unity's UnityEngine.UIModule: CanvasGroup, which holds the alpha of a group of UI
+// elements. Nothing is drawn; the value is kept for the scripts (and tests) to read back.
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
