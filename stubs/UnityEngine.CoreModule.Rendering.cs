@@ -140,7 +140,7 @@ namespace UnityEngine
         private int m_RenderQueue = -1;
 
         private Shader m_Shader;
-        private readonly Dictionary<int, Vector4> m_Vectors = new Dictionary<int, Vector4>();
+        private readonly MaterialPropertyBlock m_Values = new MaterialPropertyBlock();
 
         public Material(Shader shader)
         {
@@ -157,10 +157,7 @@ namespace UnityEngine
             name = source.name;
             m_Shader = source.m_Shader;
             m_RenderQueue = source.m_RenderQueue;
-            foreach (KeyValuePair<int, Vector4> kv in source.m_Vectors)
-            {
-                m_Vectors[kv.Key] = kv.Value;
-            }
+            m_Values.CopyFrom(source.m_Values);
         }
 
         public int renderQueue
@@ -176,18 +173,12 @@ namespace UnityEngine
 
         public void SetVector(int nameID, Vector4 value)
         {
-            m_Vectors[nameID] = value;
+            m_Values.SetVector(nameID, value);
         }
 
         public Vector4 GetVector(string name)
         {
-            return GetVector(Shader.PropertyToID(name));
-        }
-
-        public Vector4 GetVector(int nameID)
-        {
-            Vector4 v;
-            return m_Vectors.TryGetValue(nameID, out v) ? v : Vector4.zero;
+            return m_Values.GetVector(name);
         }
     }
 
