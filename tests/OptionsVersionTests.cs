@@ -1,11 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using QuaviTro;
 using StandIn;
 using TMPro;
@@ -64,7 +60,7 @@ public class OptionsVersionTests : WorldTest
     public void BuildInfoShowsTheVersionAndTheCheckFindsItLatest()
     {
         string version = File.ReadLines(BuildInfoPath).First();
-        using var server = new Server { Latest = version };
+        using var server = new VersionServer { Latest = version };
         var capo = Host.Asset<VersionCapo>(("LatestUrl", server.Url));
         var go = new GameObject("BuildInfo");
         var label = go.AddComponent<TextMeshProUGUI>();
@@ -77,7 +73,7 @@ public class OptionsVersionTests : WorldTest
     [Fact]
     public void AKnownStatusIsReusedUnlessForced()
     {
-        using var server = new Server { Latest = File.ReadLines(BuildInfoPath).First() };
+        using var server = new VersionServer { Latest = File.ReadLines(BuildInfoPath).First() };
         var capo = Host.Asset<VersionCapo>(("LatestUrl", server.Url));
         Check(capo);
         server.Latest = "99.0.0";
@@ -90,7 +86,7 @@ public class OptionsVersionTests : WorldTest
     [Fact]
     public void HttpAndNetworkErrorsAreLoggedAndLeaveTheStatusUnknown()
     {
-        var server = new Server();
+        var server = new VersionServer();
         var capo = Host.Asset<VersionCapo>(("LatestUrl", server.Url));
         Assert.Equal(VersionStatus.Unknown, Check(capo));
         Assert.Contains(Host.Logs, l => l.Contains("404"));
@@ -128,45 +124,5 @@ public class OptionsVersionTests : WorldTest
             Host.Frame();
         }
         return status.Value;
-    }
-
-    /// <summary>
-    /// Answers every GET on 127.0.0.1 with {"latest":Latest}, or 404 while Latest is null.
-    /// </summary>
-    sealed class Server : IDisposable
-    {
-        readonly HttpListener listener = new HttpListener();
-        public volatile string Latest;
-        public int Requests;
-        public readonly string Url;
-
-        public Server()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            Task.Run(Serve);
-        }
-
-        async Task Serve()
-        {
-            while (listener.IsListening)
-            {
-                var context = await listener.GetContextAsync();
-                Interlocked.Increment(ref Requests);
-                string latest = Latest;
-                context.Response.StatusCode = latest == null ? 404 : 200;
-                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"latest\":\"" + latest + "\"}"));
-                context.Response.Close();
-            }
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
-        }
     }
 }

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using QuaviTro;
 using QuaviTro.Test;
 using QuaviTro.UI;
@@ -116,20 +112,8 @@ public class UiTests : WorldTest
     [Fact]
     public void BuildStatusShowsUpdateViewsOnlyWhenAnUpdateIsAvailable()
     {
-        var tcp = new TcpListener(IPAddress.Loopback, 0);
-        tcp.Start();
-        int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
-        tcp.Stop();
-        using var http = new HttpListener();
-        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        http.Start();
-        var capo = Host.Asset<VersionCapo>(("LatestUrl", "http://127.0.0.1:" + port + "/latest"));
-        Task.Run(() =>
-        {
-            var ctx = http.GetContext();
-            ctx.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"latest\":\"99.0\"}"));
-            ctx.Response.Close();
-        });
+        using var server = new VersionServer { Latest = "99.0" };
+        var capo = Host.Asset<VersionCapo>(("LatestUrl", server.Url));
         var go = UI("Status");
         var update = Host.Add<UIView>(UI("Update", go));
         var get = Host.Add<UIView>(UI("Get", go));
