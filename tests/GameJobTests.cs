@@ -93,10 +93,36 @@ public class GameJobTests : WorldTest
     }
 
     [Fact]
+    public void ASpawnedHostileFacesTheAvatarAfterItsFirstTickFreshOrTakenBackFromThePool()
+    {
+        Scene();
+        var seen = new HashSet<Hostile>();
+        bool reused = false;
+        for (int i = 0; i < 130; i++)
+        {
+            if (i == 120)
+            {
+                Kill(Live());
+            }
+            var before = Live();
+            Host.Frame();
+            foreach (var h in Live().Except(before))
+            {
+                float limit = h.Conf.brain_conf.turn_dps * Time.deltaTime;
+                Assert.InRange(Vector3.Angle(h.transform.up, S.Avatar.transform.position - h.transform.position), 0f, limit + 0.01f);
+                reused |= !seen.Add(h);
+            }
+        }
+        Assert.True(reused);
+    }
+
+    [Fact]
     public void HostilesTurnAtMostTurnDpsWithRollAndFlyAlongTheNoseOnZ0TowardsTheAvatar()
     {
         Scene();
         var h = Live()[0];
+        // The ship spawns facing the avatar: the avatar steps aside so that it turns.
+        S.Avatar.transform.position = h.transform.position + (h.transform.up + h.transform.right) * 60f;
         var rb = h.GetComponent<Rigidbody>();
         float maxTurn = h.Conf.brain_conf.turn_dps / 60f;
         bool rolled = false;

@@ -165,6 +165,9 @@ namespace QuaviTro
             SetActionDebugText(Brain.ActionType);
             Health = Conf.initial_health;
             CurrentSpeed = Brain.Conf.max_speed;
+            // The heading the spawn gave it, clockwise from up like Tick's.
+            FacingDeg = -Vector2.SignedAngle(Vector2.up, transform.forward);
+            CurrentRoll = 0f;
         }
 
         void AIUpdate(float time)
