@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Growth;
 using QuaviTro;
 using StandIn;
@@ -211,21 +212,34 @@ public class EffectsTests : WorldTest
     }
 
     [Fact]
-    public void LimbGrowsNodesAndLinesFromItsGuiButtons()
+    public void LimbGrowsBranchesAtTheirOwnRateWithALineEachFromItsGuiButtons()
     {
         var line = Host.Prefab("Line").AddComponent<LineRenderer>();
-        Host.Add<LimbBehaviour>(new GameObject("Limb"), ("GrowthRate", 1f), ("LineRendererPrefab", line),
-            ("MetaLimbs", new[] { new LimbMeta { MaxNodes = 4 } }));
+        var metas = new[]
+        {
+            new LimbMeta { MaxNodes = 4, BranchProbability = 1f },
+            new LimbMeta { MaxNodes = 3, BranchProbability = 1f },
+            new LimbMeta { MaxNodes = 2, GrowthRate = 0f },
+        };
+        var limb = Host.Add<LimbBehaviour>(new GameObject("Limb"), ("GrowthRate", 1f), ("LineRendererPrefab", line), ("MetaLimbs", metas));
+        var state = (LimbState)typeof(LimbBehaviour).GetField("Limb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(limb);
         Host.ClickGUI("Grow");
-        Host.Frames(3, 0.125f);
+        Host.Frames(8, 0.125f);
         Host.ClickGUI("Stop");
-        Host.Frames(3, 0.125f);
-        Assert.Contains("Label:nNodes:2", GUILayout.Drawn);
-        Assert.Equal(3, Object.FindObjectOfType<LineRenderer>().positionCount);
+        Host.Frames(2, 0.125f);
+        Assert.Contains("Label:nNodes:4", GUILayout.Drawn);
+        var branches = state.Nodes.SelectMany(n => n.Branches).ToArray();
+        Assert.Equal(4, branches.Length);
+        Assert.Contains(branches, b => b.Nodes.Count > 0);
+        var twigs = branches.SelectMany(b => b.Nodes).SelectMany(n => n.Branches).ToArray();
+        Assert.NotEmpty(twigs);
+        Assert.All(twigs, t => Assert.Empty(t.Nodes));
+        Assert.Equal(state.CountBranches() + 1, Object.FindObjectsOfType<LineRenderer>().Length);
 
         Host.ClickGUI("Reset");
         Host.Frames(2);
         Assert.Contains("Label:nNodes:0", GUILayout.Drawn);
+        Assert.Empty(state.Nodes);
         Assert.Equal(1, Object.FindObjectsOfType<LineRenderer>().Single().positionCount);
     }
 

@@ -86,6 +86,10 @@ namespace Growth
 				// Later nodes get larger increments, so they catch up with older ones: with
 				// scaledGrowth 0.01, node 0 gains 0.01 and node 4 gains 0.05.
 				Nodes [i].Grow (scaledGrowth * (i + 1));
+				// Branches grow at their own meta's rate.
+				for (var j = 0; j < Nodes [i].Branches.Count; ++j) {
+					Nodes [i].Branches [j].Grow (newGrowth);
+				}
 			}
 			
 			// A node is added each time Growth passes another 1/(MaxNodes+1); with MaxNodes 10
@@ -103,13 +107,23 @@ namespace Growth
 			// Tilts on X and Z by up to ±5 degrees, scaled by crinkliness.
 			var quat = Quaternion.Euler ((UnityEngine.Random.value - 0.5f) * 10f * nextNodeCrinkliness, 
 				0f, (UnityEngine.Random.value - 0.5f) * 10f * nextNodeCrinkliness);
-			Nodes.Add (new LimbNode (this.Meta.NodeMaxLength, this.Meta.NodeMaxRadius, quat));
+			var node = new LimbNode (this.Meta.NodeMaxLength, this.Meta.NodeMaxRadius, quat);
+			if (this.Meta.BranchMeta != null && UnityEngine.Random.value < BranchProbabilityForNode (Nodes.Count)) {
+				node.Branches.Add (new LimbState (this.Meta.BranchMeta));
+			}
+			Nodes.Add (node);
 		}
 
 		float CrinklinessForNode(int nodeIdx)
 		{
 			var normIdx = (float)nodeIdx / Meta.MaxNodes;
 			return Meta.CrinklinessFactor * QuaviTro.Ease.Evaluate(Meta.CrinklinessEase, normIdx);
+		}
+
+		float BranchProbabilityForNode(int nodeIdx)
+		{
+			var normIdx = (float)nodeIdx / Meta.MaxNodes;
+			return Meta.BranchProbability * QuaviTro.Ease.Evaluate(Meta.BranchProbabilityEase, normIdx);
 		}
 	}
 }
