@@ -2,11 +2,8 @@
 // doing a real HTTP GET with System.Net.Http on a background task, its async operation and the
 // download handler holding the response body.
 using System;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -17,14 +14,10 @@ namespace UnityEngine.Networking
 
         private readonly string url;
         private readonly DownloadHandler handler = new DownloadHandler();
-        private CancellationTokenSource cancel;
-        private UnityWebRequestAsyncOperation operation;
         private volatile bool done;
         private bool networkError;
         private bool httpError;
         private string errorText;
-        private long code;
-        private bool disposed;
 
         private UnityWebRequest(string url)
         {
@@ -64,55 +57,25 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (operation != null)
-            {
-                throw new InvalidOperationException("UnityWebRequest has already been sent; a request can only be sent once.");
-            }
-            if (disposed)
-            {
-                throw new ObjectDisposedException(nameof(UnityWebRequest));
-            }
-            operation = new UnityWebRequestAsyncOperation(this);
-            cancel = new CancellationTokenSource();
-            CancellationToken token = cancel.Token;
-            Task.Run(() => Run(token));
-            return operation;
+            Task.Run(Run);
+            return new UnityWebRequestAsyncOperation(this);
         }
 
-        private async Task Run(CancellationToken token)
+        private async Task Run()
         {
             try
             {
-                Uri uri;
-                if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+                using (HttpResponseMessage response = await Client.GetAsync(url).ConfigureAwait(false))
                 {
-                    networkError = true;
-                    errorText = "Cannot resolve destination host";
-                    return;
-                }
-                using (var request = new HttpRequestMessage(HttpMethod.Get, uri))
-                using (HttpResponseMessage response = await Client.SendAsync(request, token).ConfigureAwait(false))
-                {
-                    byte[] body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
-                    handler.SetData(body);
-                    code = (long)response.StatusCode;
+                    handler.SetData(await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
+                    int code = (int)response.StatusCode;
                     if (code >= 400)
                     {
                         httpError = true;
                         errorText = string.Format("HTTP/{0}.{1} {2} {3}", response.Version.Major, response.Version.Minor,
-                            code, response.ReasonPhrase ?? response.StatusCode.ToString());
+                            code, response.ReasonPhrase);
                     }
                 }
-            }
-            catch (OperationCanceledException)
-            {
-                networkError = true;
-                errorText = token.IsCancellationRequested ? "Request aborted" : "Request timeout";
-            }
-            catch (HttpRequestException e)
-            {
-                networkError = true;
-                errorText = DescribeConnectionFailure(e);
             }
             catch (Exception e)
             {
@@ -125,39 +88,9 @@ namespace UnityEngine.Networking
             }
         }
 
-        private static string DescribeConnectionFailure(HttpRequestException e)
-        {
-            for (Exception inner = e; inner != null; inner = inner.InnerException)
-            {
-                var socket = inner as SocketException;
-                if (socket != null)
-                {
-                    if (socket.SocketErrorCode == SocketError.HostNotFound || socket.SocketErrorCode == SocketError.NoData
-                        || socket.SocketErrorCode == SocketError.TryAgain)
-                    {
-                        return "Cannot resolve destination host";
-                    }
-                    return "Cannot connect to destination host";
-                }
-            }
-            if (e.HttpRequestError == HttpRequestError.NameResolutionError)
-            {
-                return "Cannot resolve destination host";
-            }
-            return "Cannot connect to destination host";
-        }
-
+        // Nothing to release: the response is read whole before the request counts as done.
         public void Dispose()
         {
-            if (disposed)
-            {
-                return;
-            }
-            disposed = true;
-            if (cancel != null && !done)
-            {
-                cancel.Cancel();
-            }
         }
     }
 

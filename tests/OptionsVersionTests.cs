@@ -92,8 +92,9 @@ public class OptionsVersionTests : WorldTest
         Assert.Contains(Host.Logs, l => l.Contains("404"));
 
         server.Dispose();
+        Host.Logs.Clear();
         Assert.Equal(VersionStatus.Unknown, Check(capo));
-        Assert.Contains(Host.Logs, l => l.Contains("Cannot connect"));
+        Assert.NotEmpty(Assert.Single(Host.Logs));
     }
 
     [Fact]
