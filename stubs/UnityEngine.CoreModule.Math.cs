@@ -85,12 +85,7 @@ namespace UnityEngine
 
         public static float Angle(Vector2 from, Vector2 to)
         {
-            float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (d < 1e-15f)
-            {
-                return 0f;
-            }
-            return Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
+            return Vector3.Angle(from, to);
         }
 
         public static float SignedAngle(Vector2 from, Vector2 to)

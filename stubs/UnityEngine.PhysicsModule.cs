@@ -5,6 +5,7 @@
 // collision response.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -181,27 +182,15 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float dt)
         {
-            List<GameObject> objects = new List<GameObject>(StandIn.Engine.Objects);
-            List<Rigidbody> bodies = new List<Rigidbody>();
-            foreach (GameObject go in objects)
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (go == null || !go.activeInHierarchy)
+                if (!rb.isKinematic && dt != 0f)
                 {
-                    continue;
-                }
-                bodies.Clear();
-                go.GetComponents<Rigidbody>(bodies);
-                for (int i = 0; i < bodies.Count; i++)
-                {
-                    Rigidbody rb = bodies[i];
-                    if (rb != null && !rb.isKinematic && dt != 0f)
-                    {
-                        rb.position = rb.position + rb.velocity * dt;
-                    }
+                    rb.position = rb.position + rb.velocity * dt;
                 }
             }
 
-            List<SphereCollider> cols = LiveSphereColliders(objects);
+            List<SphereCollider> cols = LiveSphereColliders();
             List<Pair> now = new List<Pair>();
             HashSet<Pair> nowSet = new HashSet<Pair>();
             for (int i = 0; i < cols.Count; i++)
@@ -291,33 +280,10 @@ namespace UnityEngine
             go.SendMessageToBehaviours(method, other);
         }
 
+        /// <summary>Enabled sphere colliders on active objects.</summary>
         private static List<SphereCollider> LiveSphereColliders()
         {
-            return LiveSphereColliders(new List<GameObject>(StandIn.Engine.Objects));
-        }
-
-        /// <summary>Enabled sphere colliders on active objects.</summary>
-        private static List<SphereCollider> LiveSphereColliders(List<GameObject> objects)
-        {
-            List<SphereCollider> result = new List<SphereCollider>();
-            List<SphereCollider> buf = new List<SphereCollider>();
-            foreach (GameObject go in objects)
-            {
-                if (go == null || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                buf.Clear();
-                go.GetComponents<SphereCollider>(buf);
-                for (int i = 0; i < buf.Count; i++)
-                {
-                    if (buf[i] != null && buf[i].enabled)
-                    {
-                        result.Add(buf[i]);
-                    }
-                }
-            }
-            return result;
+            return Object.FindObjectsOfType<SphereCollider>().Where(c => c.enabled).ToList();
         }
 
         /// <summary>An unordered pair of colliders compared by reference.</summary>
