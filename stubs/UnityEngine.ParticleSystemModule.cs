@@ -27,6 +27,9 @@ namespace UnityEngine
         [SerializeField]
         private MinMaxCurve m_StartLifetime = new MinMaxCurve(5f);
 
+        [SerializeField]
+        private float m_Duration = 5f;
+
         private readonly List<Particle> m_Particles = new List<Particle>();
         private bool m_Playing;
         private float m_Time;
@@ -156,6 +159,9 @@ namespace UnityEngine
                 get { return m_System.m_StartLifetime; }
                 set { m_System.m_StartLifetime = value; }
             }
+
+            /// <summary>Length of one cycle of the system in seconds.</summary>
+            public float duration { get { return m_System.m_Duration; } }
         }
 
         public struct Particle

@@ -314,6 +314,8 @@ public class EffectsTests : WorldTest
         parent.position = Vector3.right * 10f;
         var a = GOPool.Spawn(prefab, Vector3.one, Id, parent);
         var b = GOPool.Spawn(prefab, Vector3.one, Id, parent, true);
+        // Warmed instances wait inactive, and Spawn leaves turning them on to its caller.
+        Assert.False(a.activeSelf);
         Assert.Equal(new Vector3(11f, 1f, 1f), a.transform.position);
         Assert.Equal(Vector3.one, b.transform.position);
 

@@ -90,6 +90,17 @@ public class GameJobTests : WorldTest
         Assert.Equal(2, S.Game.FlightGroup.CurWaveNumber);
         Host.Frame();
         Assert.Equal(new[] { HostileKind.Knat, HostileKind.HeavyHawk }, Live().Select(h => h.Conf.Kind));
+
+        // Two entries of one kind: kills fill the first entry, then the second.
+        var knats = S.FlightGroupConf.WaveConfs[0].Entries[0];
+        S.FlightGroupConf.WaveConfs[0].Entries = new[] { knats, knats };
+        Host.Frame();
+        Kill(Live());
+        Host.Frames(6);
+        Assert.Equal(3, S.Game.FlightGroup.CurWaveNumber);
+        Kill(Live());
+        Host.Frame();
+        Assert.Equal(4, S.Game.FlightGroup.CurWaveNumber);
     }
 
     [Fact]

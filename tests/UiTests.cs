@@ -169,6 +169,14 @@ public class UiTests : WorldTest
 
         bfx.OnPointerEnter(e);
         Assert.Equal(1, Playing("Roll"));
+
+        // A world label floats up by the offset from where it stands, under a moved parent too.
+        var label = new GameObject("Label").transform;
+        label.SetParent(new GameObject("Anchor").transform);
+        label.parent.position = new Vector3(10f, 0f, 0f);
+        Host.Asset<Tweener>().FloatUp(label);
+        Host.Frame(1f);
+        Assert.Equal(new Vector3(10f, 3f, -10f), label.position);
     }
 
     [Fact]

@@ -120,14 +120,14 @@ namespace QuaviTro
         }
 
         /// <summary>
-        /// Credits the first entry of the same kind; two entries sharing a kind means kills all go
-        /// to the first.
+        /// Credits the first entry of the same kind that is still short of its target, so two
+        /// entries sharing a kind fill in turn.
         /// </summary>
         public void HostileKilled(Hostile hostile)
         {
             for(int i = 0; i < SpawnKillStates.Count; i++)
             {
-                if(SpawnKillStates[i].Kind == hostile.Conf.Kind)
+                if(SpawnKillStates[i].Kind == hostile.Conf.Kind && SpawnKillStates[i].KilledCount < SpawnKillStates[i].ToSpawnCount)
                 {
                     SpawnKillStates[i].KilledCount++;
                     break;

@@ -62,6 +62,7 @@ namespace QuaviTro
             for (int i = pool.Instances.Count; i < size; i++)
             {
                 var instance = Instantiate(prefab);
+                instance.SetActive(false);
                 pool.Instances.Add(instance);
             }
         }

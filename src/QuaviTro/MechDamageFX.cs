@@ -83,13 +83,13 @@ namespace QuaviTro {
 			var mainModule = ps.main;
 			var dur = mainModule.startLifetime;
 			// Constant modes give an exact maximum. Curve modes are only sampled at the current
-			// time, so that result is an estimate.
+			// time, as a fraction of the duration, so that result is an estimate.
 			if (dur.mode == ParticleSystemCurveMode.Constant ||
 				dur.mode == ParticleSystemCurveMode.TwoConstants) {
 				return dur.constantMax;
 			}
 			Debug.LogWarning ("Sampling max particle lifetime curve at current time.");
-			return dur.Evaluate (ps.time, 1f);
+			return dur.Evaluate (ps.time / mainModule.duration, 1f);
 		}
 	}
 }

@@ -31,7 +31,8 @@ namespace QuaviTro
         void DestroyTrackSources()
         {
             for (int i = 0; i < TrackSources.Length; i++)
-                Destroy(TrackSources[i].gameObject);
+                if (TrackSources[i] != null)
+                    Destroy(TrackSources[i].gameObject);
             TrackSources = null;
         }
 
@@ -101,11 +102,13 @@ namespace QuaviTro
 
             if (fadeOutDuration > 0)
             {
-                System.Action<float> VolumeChangedCallback = volume => { for (int i = 0; i < TrackSources.Length; i++) TrackSources[i].volume = volume; };
+                System.Action<float> VolumeChangedCallback = volume => { for (int i = 0; i < TrackSources.Length; i++) if (TrackSources[i] != null) TrackSources[i].volume = volume; };
                 System.Action StopTracksCallback = () =>
                 {
                     for (int i = 0; i < TrackSources.Length; i++)
                     {
+                        if (TrackSources[i] == null)
+                            continue;
                         TrackSources[i].Stop();
                         TrackSources[i].gameObject.SetActive(false);
                     }
@@ -117,6 +120,8 @@ namespace QuaviTro
             {
                 for (int i = 0; i < TrackSources.Length; i++)
                 {
+                    if (TrackSources[i] == null)
+                        continue;
                     TrackSources[i].volume = 0;
                     TrackSources[i].Stop();
                     TrackSources[i].gameObject.SetActive(false);

@@ -98,10 +98,10 @@ namespace QuaviTro
         
         public LTDescr FloatUp(Transform t)
         {
-            // The target is computed once from the current localPosition when the tween starts.
+            // The target is computed once from the current world position when the tween starts.
             return LeanTween.move(
                 t.gameObject,
-                t.localPosition + FloatUpOffset,
+                t.position + FloatUpOffset,
                 FloatUpDuration
             ).setEase(FloatUpEase);
         }
