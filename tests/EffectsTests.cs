@@ -293,6 +293,10 @@ public class EffectsTests : WorldTest
         go.SetActive(false);
         go.SetActive(true);
         Assert.NotEqual(v, mesh.vertices);
+
+        // A length that is no whole number of segments ends with the rest: 5.2 is ten 0.5 steps and 0.2.
+        var straight = TreeControlGen.GenerateBranchControlNodes(Vector3.zero, Id, new BranchParams { Length = 5.2f });
+        Assert.Equal(5.2f, straight.GetNode(straight.NNodes - 1).Position.y, 4);
     }
 
     [Fact]

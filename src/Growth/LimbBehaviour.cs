@@ -30,6 +30,9 @@ namespace Growth
 
 		void Reset()
 		{
+			// The editor sends Reset to a new component before Awake has run.
+			if (Limb == null)
+				return;
 			Limb.Reset ();
 			for (int i = 0; i < Renderers.Count; i++) {
 				Destroy (Renderers [i].gameObject);

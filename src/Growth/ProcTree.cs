@@ -87,7 +87,7 @@ namespace Growth
 			var segLen = bp.Length < bp.SegmentLength ? bp.Length : bp.SegmentLength;
 			// Length 5.3, SegmentLength 0.5 gives 1 + 11 = 12 nodes: ten 0.5 steps and a final
 			// 0.3.
-			var nSegs = 1 + Mathf.RoundToInt (bp.Length / segLen);
+			var nSegs = 1 + Mathf.CeilToInt (bp.Length / segLen);
 			var nodes = new List<BranchControlNode> (nSegs);
 			nodes.Add(new BranchControlNode(){Position = pos, Rotation = rot});
 			for (int i = 1; i < nSegs; ++i) {
@@ -146,8 +146,10 @@ namespace Growth
 
 		void OnEnable ()
 		{
-			Filter = GetComponent<MeshFilter>() ?? gameObject.AddComponent<MeshFilter>();
-			Renderer = GetComponent<MeshRenderer>() ?? gameObject.AddComponent<MeshRenderer>();
+			Filter = GetComponent<MeshFilter>();
+			if (Filter == null) { Filter = gameObject.AddComponent<MeshFilter>(); }
+			Renderer = GetComponent<MeshRenderer>();
+			if (Renderer == null) { Renderer = gameObject.AddComponent<MeshRenderer>(); }
 			Renderer.sharedMaterial = BranchMaterial;
 			if (RootBranch == null || RootChecksum != _TreeParams.CalculateChecksum ()) {
 				GenerateTree ();	
