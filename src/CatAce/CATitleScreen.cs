@@ -21,7 +21,7 @@ namespace CatAce {
 			// Input is skipped on the first tick after Show, so a press still registered from the
 			// frame the screen appeared doesn't start or quit.
 			if (!FirstTick) {
-				if (SingletonBehaviour<NomadGame>.S.ShipActions.Accept.WasPressed)
+				if (NomadGame.S.ShipActions.Accept.WasPressed)
 					DoStartClicked ();
 				if (Input.GetKeyDown (KeyCode.Escape)) {
 					DoQuitClicked ();
@@ -34,11 +34,11 @@ namespace CatAce {
 
 		public void DoStartClicked ()
 		{
-			SingletonBehaviour<NomadGame>.S.StartGame();
+			NomadGame.S.StartGame();
 		}
 		public void DoOptionsClicked ()
 		{
-			SingletonBehaviour<UICapo>.S.ShowOptionsScreen();
+			UICapo.S.ShowOptionsScreen();
 		}
 		public void DoQuitClicked ()
 		{
@@ -46,7 +46,7 @@ namespace CatAce {
 		}
 		public void DoLeadersClicked ()
 		{
-			SingletonBehaviour<UICapo>.S.ShowLeadersScreen();
+			UICapo.S.ShowLeadersScreen();
 		}
 	}
 }

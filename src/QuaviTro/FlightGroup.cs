@@ -75,7 +75,7 @@ namespace QuaviTro
             {
                 if (SpawnKillStates[i].SpawnedCount < SpawnKillStates[i].ToSpawnCount)
                 {
-                    var avatarPos = SingletonBehaviour<NomadGame>.S.Avatar.transform.position;
+                    var avatarPos = NomadGame.S.Avatar.transform.position;
                     var randomPos2 = Rand.On_Disc(100f, 150f);
                     var randomPos3 = new Vector3(randomPos2.x + avatarPos.x, randomPos2.y + avatarPos.y, 0f);
                     var hostile = curWaveConf.Entries[i].HostilePrefab;

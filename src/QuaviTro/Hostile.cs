@@ -110,7 +110,7 @@ namespace QuaviTro
         /// </summary>
         void OnEnable()
         {
-            SingletonBehaviour<NomadGame>.S.OffScreenTracker.AddTracked(transform);
+            NomadGame.S.OffScreenTracker.AddTracked(transform);
 
             if(Trails == null)
             {
@@ -126,8 +126,8 @@ namespace QuaviTro
         void OnDisable()
         {
             // The game singleton may already be gone during shutdown, so it is checked before use.
-            if (SingletonBehaviour<NomadGame>.S != null)
-                SingletonBehaviour<NomadGame>.S.OffScreenTracker.RemoveTracked(transform);
+            if (NomadGame.S != null)
+                NomadGame.S.OffScreenTracker.RemoveTracked(transform);
             if(DamageFx != null)
             {
                 DamageFx.FinishImmediatly();
@@ -175,7 +175,7 @@ namespace QuaviTro
             // The avatar's body is picked the first time; after a brain reset it is picked again.
             if(Brain.TargetBody == null)
             {
-                Brain.TargetBody = SingletonBehaviour<NomadGame>.S.Avatar.Rb;
+                Brain.TargetBody = NomadGame.S.Avatar.Rb;
             }
             Brain.Tick(time);
 
@@ -293,7 +293,7 @@ namespace QuaviTro
 
         private void Die(Team killer_team, Damage_Kind kill_shot_kind)
         {
-            SingletonBehaviour<NomadGame>.S.HostileKilled(this, killer_team, kill_shot_kind);
+            NomadGame.S.HostileKilled(this, killer_team, kill_shot_kind);
 
             OneOffFX.Play(Conf.pf_death_fx, transform.position, transform.rotation);
             OneOffSndFx.Play(Conf.Pf_Death_SndFx, transform.position);
