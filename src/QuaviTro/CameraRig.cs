@@ -13,7 +13,6 @@ namespace QuaviTro {
 		CinemachineBasicMultiChannelPerlin ScreensScreenShakeCineComp;
 
 		private void Start() {
-            var main = Camera.main;
 			AvatarScreenShakeCineComp = AvatarVCam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
 			ScreensScreenShakeCineComp = ScreensVCam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
 			// Capo gets this rig only after both shake components have been looked up.

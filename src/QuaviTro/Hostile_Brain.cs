@@ -82,7 +82,6 @@ namespace QuaviTro
                 if (Time.time > FleeStartTs + Conf.MaxFleeTime || shouldSeek)
                 {
                     ActionType = ActionType.Seek | ActionType.Avoid;
-                    ActionType = ActionType.Seek | ActionType.Avoid;
                 }
             }
         }
