@@ -8,7 +8,7 @@ public class SwooshClicker : MonoBehaviour, IPointerClickHandler
     [SerializeField]
     private Transform Target;
 
-    Material ShardedMaterial;
+    Material SharedMaterial;
     Camera UICamera;
     Plane ClickPlane;
 
@@ -17,7 +17,7 @@ public class SwooshClicker : MonoBehaviour, IPointerClickHandler
         UICamera = Camera.main;
         // The plane's normal is -Z and it passes through the origin, so clicks land on z = 0.
         ClickPlane = new Plane(Vector3.back, Vector3.zero);
-        ShardedMaterial = SwooshPrefab.GetComponent<Renderer>().sharedMaterial;
+        SharedMaterial = SwooshPrefab.GetComponent<Renderer>().sharedMaterial;
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -43,6 +43,6 @@ public class SwooshClicker : MonoBehaviour, IPointerClickHandler
     {
         // This writes to the shared material, so every swoosh follows Target together after
         // movement.
-        ShardedMaterial.SetVector("_TargetPos", Target.position);
+        SharedMaterial.SetVector("_TargetPos", Target.position);
     }
 }

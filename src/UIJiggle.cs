@@ -27,18 +27,18 @@ public class UIJiggle : MonoBehaviour
     {
         // The loop runs between OrigPos.x and the absolute Distance, not an offset. The 0.4 s and
         // 0.5 s periods keep X and Y out of step.
-        var distTweener = LeanTween.moveX(RT, Distance, 0.4f)
+        var moveXTween = LeanTween.moveX(RT, Distance, 0.4f)
             .setFrom(OrigPos.x)
             .setLoopPingPong();
 
-        var distTweener2 = LeanTween.moveY(RT, -Distance, 0.5f)
+        var moveYTween = LeanTween.moveY(RT, -Distance, 0.5f)
             .setFrom(OrigPos.y)
             .setLoopPingPong();
 
         if (IgnoreTimeScale)
         {
-            distTweener.setIgnoreTimeScale(IgnoreTimeScale);
-            distTweener2.setIgnoreTimeScale(IgnoreTimeScale);
+            moveXTween.setIgnoreTimeScale(IgnoreTimeScale);
+            moveYTween.setIgnoreTimeScale(IgnoreTimeScale);
         }
     }
 

@@ -234,10 +234,10 @@ namespace QuaviTro
                     _Resolutions.Add(new ScrRes { Width = resolutions[0].width, Height = resolutions[0].height });
                     for (var i = 1; i < resolutions.Length; i++)
                     {
-                        var scrReg = new ScrRes { Width = resolutions[i].width, Height = resolutions[i].height };
-                        if (scrReg != _Resolutions[_Resolutions.Count - 1])
+                        var scrRes = new ScrRes { Width = resolutions[i].width, Height = resolutions[i].height };
+                        if (scrRes != _Resolutions[_Resolutions.Count - 1])
                         {
-                            _Resolutions.Add(scrReg);
+                            _Resolutions.Add(scrRes);
                         }
                     }
                 }
