@@ -258,11 +258,11 @@ public class EffectsTests : WorldTest
             {
                 int b = (x * 3 + y) * 4;
                 Assert.Equal(new[] { b, b + 1, b + 2, b + 2, b + 3, b }, t.Skip(b / 4 * 6).Take(6));
-                Assert.Equal(new Vector3(x * 2, p.GetVertexHieght(x, y), y * 2), v[b]);
-                Assert.Equal(new Vector3(x * 2 + 2, p.GetVertexHieght(x + 1, y + 1), y * 2 + 2), v[b + 2]);
+                Assert.Equal(new Vector3(x * 2, p.GetVertexHeight(x, y), y * 2), v[b]);
+                Assert.Equal(new Vector3(x * 2 + 2, p.GetVertexHeight(x + 1, y + 1), y * 2 + 2), v[b + 2]);
             }
         }
-        Assert.Equal(12, Enumerable.Range(0, 12).Select(i => p.GetVertexHieght(i / 4, i % 4)).Distinct().Count());
+        Assert.Equal(12, Enumerable.Range(0, 12).Select(i => p.GetVertexHeight(i / 4, i % 4)).Distinct().Count());
     }
 
     [Fact]

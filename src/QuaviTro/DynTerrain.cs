@@ -18,7 +18,7 @@ namespace QuaviTro
         /// <summary>
         /// Index = x*(Y+1)+y. For example, with Y=3, vertex (2,1) is at 2*4+1 = 9.
         /// </summary>
-        public float GetVertexHieght(int x, int y) { return VertexHeight[x * (Size.Y + 1) + y]; }
+        public float GetVertexHeight(int x, int y) { return VertexHeight[x * (Size.Y + 1) + y]; }
 
         public void InitCells()
         {
@@ -76,7 +76,7 @@ namespace QuaviTro
 
             _Renderer.sharedMaterial = _Material;
 
-            // Heights must be set before the mesh is built, because GetVertexHieght reads the
+            // Heights must be set before the mesh is built, because GetVertexHeight reads the
             // array.
             _TerrainParams.InitCells();
             GenerateMesh();
@@ -121,13 +121,13 @@ namespace QuaviTro
             var pos = new Vector3(x * _TerrainParams.CellSize, 0, y * _TerrainParams.CellSize);
 
             //V0
-            mb.AddVert(pos + new Vector3(0, _TerrainParams.GetVertexHieght(x, y), 0), Vector3.up, Vector2.zero);
+            mb.AddVert(pos + new Vector3(0, _TerrainParams.GetVertexHeight(x, y), 0), Vector3.up, Vector2.zero);
             //V1
-            mb.AddVert(pos + new Vector3(0, _TerrainParams.GetVertexHieght(x, y + 1), _TerrainParams.CellSize), Vector3.up, new Vector2(0, 1));
+            mb.AddVert(pos + new Vector3(0, _TerrainParams.GetVertexHeight(x, y + 1), _TerrainParams.CellSize), Vector3.up, new Vector2(0, 1));
             //V2
-            mb.AddVert(pos + new Vector3(_TerrainParams.CellSize, _TerrainParams.GetVertexHieght(x + 1, y + 1), _TerrainParams.CellSize), Vector3.up, Vector2.one);
+            mb.AddVert(pos + new Vector3(_TerrainParams.CellSize, _TerrainParams.GetVertexHeight(x + 1, y + 1), _TerrainParams.CellSize), Vector3.up, Vector2.one);
             //V3
-            mb.AddVert(pos + new Vector3(_TerrainParams.CellSize, _TerrainParams.GetVertexHieght(x + 1, y), 0), Vector3.up, new Vector2(1, 0));
+            mb.AddVert(pos + new Vector3(_TerrainParams.CellSize, _TerrainParams.GetVertexHeight(x + 1, y), 0), Vector3.up, new Vector2(1, 0));
         }
 
         void AddCellTris(MeshBuffer mb, int x, int y)

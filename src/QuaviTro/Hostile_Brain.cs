@@ -20,7 +20,7 @@ namespace QuaviTro
         public Transform Avoiding;
 
         private float FleeStartTs;
-        private float AvoidTargetAquiredTs;
+        private float AvoidTargetAcquiredTs;
 
         public bool TriggerMainWeapon { get; private set; }
 
@@ -135,14 +135,14 @@ namespace QuaviTro
             {
                 // A found obstacle is kept for AvoidStickyTime before casting again, so the ship
                 // does not switch between obstacles every tick.
-                if(Avoiding == null || Time.time >= AvoidTargetAquiredTs + AvoidStickyTime)
+                if(Avoiding == null || Time.time >= AvoidTargetAcquiredTs + AvoidStickyTime)
                 {
                     // Casts along the ship's local up, which is its forward here; trigger
                     // colliders count as obstacles.
                     if(Physics.SphereCast(MyBody.position, Conf.AvoidCastRadius, MyBody.rotation * Vector3.up, out var hit, Conf.avoid_raycast_dist, Conf.avoid_mask.value, QueryTriggerInteraction.Collide))
                     {
                         Avoiding = hit.transform;
-                        AvoidTargetAquiredTs = Time.time;
+                        AvoidTargetAcquiredTs = Time.time;
                     }
                     else
                     {

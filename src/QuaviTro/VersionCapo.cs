@@ -37,12 +37,12 @@ namespace QuaviTro
             public string latest;
         }
 
-        public void CheckStatus(System.Action<VersionStatus> onStatusRecieved, bool forceRefresh = false)
+        public void CheckStatus(System.Action<VersionStatus> onStatusReceived, bool forceRefresh = false)
         {
             if (VersionStatus != VersionStatus.Unknown && !forceRefresh)
             {
                 // already got it!
-                onStatusRecieved(VersionStatus);
+                onStatusReceived(VersionStatus);
                 return;
             }
             if (HttpClient == null)
@@ -74,7 +74,7 @@ namespace QuaviTro
                         VersionStatus = VersionDesc == obj.latest ? VersionStatus.Latest : VersionStatus.UpdateAvailable;
                     }
                 }
-                onStatusRecieved(VersionStatus);
+                onStatusReceived(VersionStatus);
             });
         }
     }
